@@ -3,6 +3,22 @@ using Model;
 
 namespace C2FutureClient
 {
+    public enum wavType
+    {
+        报单错误,
+        报单正确
+    }
+
+    /// <summary>
+    /// 条件单类型; the names are compared with the PreType that the order page sends.
+    /// </summary>
+    public enum PreOrderEnum
+    {
+        预埋,
+        止损,
+        止盈
+    }
+
     public class PreOrderJsModel
     {
         public string PreIndex { get; set; }

@@ -257,4 +257,30 @@ namespace Ctp
 
         public double Amount;
     }
+
+    /// <summary>
+    /// 深度行情, delivered by ref to PriceCallback; only the fields the client reads, in the
+    /// native record's order.
+    /// </summary>
+    public struct CThostFtdcDepthMarketDataField
+    {
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 31)]
+        public string InstrumentID;
+        /// <summary>
+        /// 最后修改时间 HH:mm:ss
+        /// </summary>
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 9)]
+        public string UpdateTime;
+        public double LastPrice;
+        public double PreSettlementPrice;
+        public double PreClosePrice;
+        public double OpenPrice;
+        public double HighestPrice;
+        public double LowestPrice;
+        public double AveragePrice;
+        public double BidPrice1;
+        public double AskPrice1;
+        public int BidVolume1;
+        public int AskVolume1;
+    }
 }
