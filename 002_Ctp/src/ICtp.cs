@@ -546,12 +546,18 @@ namespace Ctp
         private const long finance_time_11 = 15L * 3600 + 15 * 60;
         /// <param name="exchange"></param>
         /// <param name="time">当地时间</param>
-        /// <returns></returns>
+        /// <returns>1 in a rest period, 0 inside a session; CFFEX keeps the financial sessions, every other exchange the goods sessions</returns>
         public static int IsRestTime(string exchange, string time)
         {
-            // Returns 0 for every exchange and time; callers get the same answer regardless of
-            // input.
-            return 0;
+            long t = (long)TimeSpan.Parse(time).TotalSeconds;
+            if (exchange == "CFFEX")
+            {
+                return (t >= finance_time_00 && t < finance_time_03) || (t >= finance_time_10 && t < finance_time_11) ? 0 : 1;
+            }
+
+            // The night session runs past midnight, to 02:30.
+            return (t >= googs_time_00 && t < googs_time_01) || (t >= googs_time_02 && t < googs_time_03) ||
+                (t >= googs_time_10 && t < googs_time_11) || t >= googs_time_20 || t < googs_time_21 ? 0 : 1;
         }
     }
 }
