@@ -755,13 +755,14 @@ namespace C2FutureClient
                         if (am.login_status == 1)
                         {
                             ICtp.StopTd(accountMode.user_id, accountMode.broker_id);
+                            am.login_status = 0;
                         }
 
                         if (m_dataCenter.LoginTd(accountMode) >= 0)
                         {
-                            // The reassignment only changes the local variable. The list still
-                            // holds the old object.
-                            am = accountMode;
+                            // The saved account, with its new address and resolved broker id,
+                            // takes the old one's place in the list.
+                            m_dataCenter.m_ListAccount[m_dataCenter.m_ListAccount.IndexOf(am)] = accountMode;
                         }
                         else
                         {
@@ -1292,7 +1293,7 @@ namespace C2FutureClient
                 format, System.Globalization.DateTimeStyles.None, out dt2))
             {
                 object[] arg3 = { preJsMode.PreIndex, "错误" };
-                BMain.Document.InvokeScript("setPreStatusHtml", arg3);
+                BOrder.Document.InvokeScript("setPreStatusHtml", arg3);
                 return;
             }
             
@@ -1316,7 +1317,7 @@ namespace C2FutureClient
             }
 
             object[] arg2 = { preMode.PreIndex, preMode.OkTimes, preMode.TotalTimes };
-            BMain.Document.InvokeScript("setPreStatusHtml", arg2);
+            BOrder.Document.InvokeScript("setPreStatusHtml", arg2);
         }
 
         //预约单删除
