@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using System.Net;
+using System.Security;
 using System.Text;
 using System.Xml;
 
@@ -32,7 +32,7 @@ namespace C2FutureClient
                 html.Append("<tr>");
                 foreach (string attr in new string[] { "name", "id", "td_addr", "md_addr" })
                 {
-                    html.Append("<td>" + WebUtility.HtmlEncode(broker.GetAttribute(attr)) + "</td>");
+                    html.Append("<td>" + SecurityElement.Escape(broker.GetAttribute(attr)) + "</td>");
                 }
                 html.Append("</tr>");
             }
