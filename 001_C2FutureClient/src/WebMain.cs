@@ -1007,10 +1007,12 @@ namespace C2FutureClient
             {
                 object[] args = { "报单已提交!" };
                 BOrder.Document.InvokeScript("showMsg", args);
+                PlaySound.Play((int)wavType.报单正确);
                 return;
             }
             object[] args2 = { "报单失败!" };
             BOrder.Document.InvokeScript("showMsg", args2);
+            PlaySound.Play((int)wavType.报单错误);
         }
 
         //撤单
