@@ -2,7 +2,8 @@
  * Stand-in for the native broker library C2Order.dll, built as libC2Order.so for Mono.
  * It is not a broker connection: it plays a small simulated broker for the client's ICtp binding.
  * It reads instruments.csv, accounts.csv and feed.csv from the folder it is loaded from, replays
- * the feed as quotes, and fills, cancels and books orders, positions and funds against it.
+ * the feed as quotes stamped with the local time they are sent at, and fills, cancels and books
+ * orders, positions and funds against it.
  * The structs mirror 002_Ctp/src/structs.cs field for field.
  */
 #define _GNU_SOURCE
@@ -203,23 +204,22 @@ static void load(void)
 
     fp = open_data("feed.csv");
     while (fp && (n = next_fields(fp, f, 16, line, sizeof line)) >= 0) {
-        Inst *in = n >= 13 ? find_inst(f[1]) : NULL;
+        Inst *in = n >= 12 ? find_inst(f[0]) : NULL;
         if (!in || ntick >= MAX_TICK) continue;
         Tick *t = &ticks[ntick++];
         t->inst = in;
-        copy(t->md.InstrumentID, sizeof t->md.InstrumentID, f[1]);
-        copy(t->md.UpdateTime, sizeof t->md.UpdateTime, f[0]);
-        t->md.LastPrice = atof(f[2]);
-        t->md.BidPrice1 = atof(f[3]);
-        t->md.AskPrice1 = atof(f[4]);
-        t->md.BidVolume1 = atoi(f[5]);
-        t->md.AskVolume1 = atoi(f[6]);
-        t->md.HighestPrice = atof(f[7]);
-        t->md.LowestPrice = atof(f[8]);
-        t->md.OpenPrice = atof(f[9]);
-        t->md.PreClosePrice = atof(f[10]);
-        t->md.PreSettlementPrice = atof(f[11]);
-        t->md.AveragePrice = atof(f[12]);
+        copy(t->md.InstrumentID, sizeof t->md.InstrumentID, f[0]);
+        t->md.LastPrice = atof(f[1]);
+        t->md.BidPrice1 = atof(f[2]);
+        t->md.AskPrice1 = atof(f[3]);
+        t->md.BidVolume1 = atoi(f[4]);
+        t->md.AskVolume1 = atoi(f[5]);
+        t->md.HighestPrice = atof(f[6]);
+        t->md.LowestPrice = atof(f[7]);
+        t->md.OpenPrice = atof(f[8]);
+        t->md.PreClosePrice = atof(f[9]);
+        t->md.PreSettlementPrice = atof(f[10]);
+        t->md.AveragePrice = atof(f[11]);
     }
     if (fp) fclose(fp);
 }
@@ -373,6 +373,8 @@ static void *main_loop(void *arg)
         if (ntick > 0) {
             Tick *t = &ticks[i % ntick];
             MdField md = t->md;
+            time_t now = time(NULL);
+            strftime(md.UpdateTime, sizeof md.UpdateTime, "%H:%M:%S", localtime(&now));
             t->inst->md = md;
             t->inst->has_md = 1;
             if (t->inst->subscribed && price_cb) price_cb(&md);

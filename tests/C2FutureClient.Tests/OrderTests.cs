@@ -84,7 +84,9 @@ namespace C2FutureClient.Tests
             lock (Quotes) quote = Quotes["rb2405"];
             Assert.Equal(3500, quote.PreSettlementPrice);
             Assert.Equal(3520, quote.PreClosePrice);
-            Assert.Matches(@"^\d\d:\d\d:\d\d$", quote.UpdateTime);
+            // a quote carries the local time it was sent at
+            double age = (DateTime.Now.TimeOfDay - TimeSpan.Parse(quote.UpdateTime)).TotalSeconds;
+            Assert.InRange((age + 86400) % 86400, 0, 10);
             Assert.True(quote.AskPrice1 > quote.BidPrice1 && quote.BidVolume1 > 0 && quote.AskVolume1 > 0);
 
             int orderRef = ICtp.DoOrder(User, Broker, "rb2405", ORDER_DC.Buy, ORDER_KP.Open, last + 50, 2, '1', "req1");
