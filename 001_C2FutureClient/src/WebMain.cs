@@ -737,13 +737,17 @@ namespace C2FutureClient
                     }
                 }
 
-                m_dataCenter.m_ListAccount.Add(accountMode);
+                // LoginTd has listed the account if it logged in.
+                if (accountMode.login_status != 1)
+                {
+                    m_dataCenter.m_ListAccount.Add(accountMode);
+                }
             }
             else
             {
                 if (accountMode.login_status != 1)
                 {
-                    ICtp.StopTd(accountMode.user_id, accountMode.broker_id);
+                    ICtp.StopTd(am.user_id, am.broker_id);
                     // Logging out updates only the stored account's status.
                     am.login_status = 0;
                 }
@@ -754,7 +758,7 @@ namespace C2FutureClient
                     {
                         if (am.login_status == 1)
                         {
-                            ICtp.StopTd(accountMode.user_id, accountMode.broker_id);
+                            ICtp.StopTd(am.user_id, am.broker_id);
                             am.login_status = 0;
                         }
 
@@ -868,6 +872,7 @@ namespace C2FutureClient
                     ac.user_pw = string.Empty;
                     ac.login_status = 0;
                     ac.account_type = 0;
+                    m_dataCenter.m_ListAccount.Add(ac);
                     args[0] = JsonClass.Obj2Json(ac, null);
 
                     BMain.Document.InvokeScript("setAccountHtml", args);
@@ -1337,8 +1342,7 @@ namespace C2FutureClient
                 return;
             }
 
-            int index = m_dataCenter.m_ListPreOrder.FindIndex(x => x.PreIndex == pre_index);
-            m_dataCenter.m_ListPreOrder.RemoveAt(index);
+            m_dataCenter.m_ListPreOrder.RemoveAll(x => x.PreIndex == pre_index);
 
             SavePreOrderList();
 
