@@ -199,7 +199,7 @@ namespace C2FutureClient
                 return null;
             }
 
-            return m_ListInst.FirstOrDefault(x => x.InstId == instid);
+            return GetAllInsInfo(false).FirstOrDefault(x => x.InstId == instid);
         }
 
         public string GetInstInfoName(string instid)
@@ -209,7 +209,7 @@ namespace C2FutureClient
                 return string.Empty;
             }
 
-            InstInfo info = m_ListInst.FirstOrDefault(x => x.InstId == instid);
+            InstInfo info = GetAllInsInfo(false).FirstOrDefault(x => x.InstId == instid);
             if (info == null)
             {
                 return string.Empty;

@@ -45,6 +45,16 @@ namespace C2FutureClient.Tests
         }
 
         [Fact]
+        public void AfterALogin_AnInstrumentIsNamedWithNoEarlierLoadOfTheInstrumentList()
+        {
+            DataCenter dc = new DataCenter();
+            Assert.Equal(1, dc.LoginMd("9999", "tcp://127.0.0.1:41213"));
+            Assert.Equal(1, dc.LoginTd(Account("100001", "123456", "9999")));
+            Assert.Equal("螺纹钢", dc.GetInstInfoName("rb2405"));
+            Assert.Equal(0.2, dc.GetInstInfo("IF2405").PriceTick);
+        }
+
+        [Fact]
         public void LoginTd_RefusesAWrongPasswordAndAnEmptyField()
         {
             DataCenter dc = new DataCenter();
