@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Ctp;
 using Model;
 using Xunit;
@@ -35,7 +36,10 @@ namespace C2FutureClient.Tests
             lock (list) list.Add(item);
         }
 
-        static T WaitFor<T>(List<T> list, Func<T, bool> match)
+        /// <summary>
+        /// Waits for a callback, running the window messages that the client's BeginInvoke posts.
+        /// </summary>
+        internal static T WaitFor<T>(List<T> list, Func<T, bool> match)
         {
             for (int i = 0; i < 100; i++)
             {
@@ -43,6 +47,7 @@ namespace C2FutureClient.Tests
                 {
                     if (list.Any(match)) return list.Last(match);
                 }
+                Application.DoEvents();
                 Thread.Sleep(100);
             }
             throw new TimeoutException("no callback came");
