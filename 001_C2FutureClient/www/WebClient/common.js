@@ -3,6 +3,32 @@
    pages also run in IE's WebBrowser control. */
 function byId(id) { return document.getElementById(id); }
 
+/* The client reads and sets fields through their value attribute (GetAttribute/SetAttribute), so
+   each input's and select's value attribute is kept equal to what it shows, both ways. Page
+   scripts set a field with setValue. */
+function setValue(el, value) {
+    el.value = value;
+    el.setAttribute('value', el.value);
+}
+
+function keepValue(e) {
+    var el = e.target;
+    if ((el.tagName == 'INPUT' || el.tagName == 'SELECT') && el.getAttribute('value') !== el.value) el.setAttribute('value', el.value);
+}
+
+document.addEventListener('input', keepValue, true);
+document.addEventListener('change', keepValue, true);
+document.addEventListener('DOMContentLoaded', function () {
+    var fields = document.querySelectorAll('input, select');
+    for (var i = 0; i < fields.length; i++) keepValue({ target: fields[i] });
+    new MutationObserver(function (records) {
+        for (var i = 0; i < records.length; i++) {
+            var el = records[i].target;
+            if (el.value !== el.getAttribute('value')) el.value = el.getAttribute('value');
+        }
+    }).observe(document.body, { attributes: true, attributeFilter: ['value'], subtree: true });
+});
+
 function setHtml(selector, html) {
     var el = document.querySelector(selector);
     if (el) el.innerHTML = html;
@@ -68,6 +94,6 @@ function fillBrokerOnClick(tableId, prefix) {
     onClick(tableId, function (target, row) {
         if (!row || row.parentNode.tagName != 'TBODY') return;
         var fields = ['broker_name', 'broker_id', 'td_addr', 'md_addr'];
-        for (var i = 0; i < fields.length; i++) byId(prefix + fields[i]).value = row.cells[i].textContent;
+        for (var i = 0; i < fields.length; i++) setValue(byId(prefix + fields[i]), row.cells[i].textContent);
     });
 }
