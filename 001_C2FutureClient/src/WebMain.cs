@@ -1132,7 +1132,7 @@ namespace C2FutureClient
                         return;
                     }
 
-                    hInst.InnerText = ms.InstId;
+                    hInst.SetAttribute("value", ms.InstId);
                 }
             }
             catch (Exception ex)
