@@ -43,9 +43,10 @@ namespace C2FutureClient.Tests
             WebMain main = new WebMain();
             DataCenter dc = new DataCenter(main);
             main.m_dataCenter = dc;
-            Assert.NotEqual(IntPtr.Zero, main.Handle);
+            Assert.NotEqual(IntPtr.Zero, main.Handle);   // created as Application.Run creates it: BeginInvokeMarket posts to it
             Assert.Equal(1, dc.LoginMd(Broker, "tcp://127.0.0.1:51213"));
             Assert.Equal(1, dc.LoginTd(new AccountModel { user_id = User, user_pw = "123456", broker_id = Broker, td_addr = "tcp://127.0.0.1:51205" }));
+            // the account's orders and positions come to the test: under Mono the order page can't show them
             ICtp.SetTdCallBack(User, OnOrder, null, OnPosition, null);
             ICtp.StartMainThread(Path.Combine(Path.GetTempPath(), "c2order-tests"));
             ICtp.SubscribeMd("cu2405", false);
