@@ -1407,7 +1407,7 @@ namespace C2FutureClient
                     //更新OkTimes为0
                     preMode.TotalTimes = 0;
                     preMode.OkTimes = 0;
-                    preMode.Profit = 0;
+                    preMode.MaxProfit = 0;
                     m_dataCenter.m_ListPreOrder.Add(preMode);
 
 

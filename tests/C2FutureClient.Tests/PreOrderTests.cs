@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Ctp;
@@ -36,6 +37,47 @@ namespace C2FutureClient.Tests
             };
         }
 
+        /// <summary>
+        /// Mono's WebBrowser has no Document: the client's InvokeScript throws and it shows a MessageBox, closed here.
+        /// </summary>
+        static System.Windows.Forms.Timer CloseMessageBoxes(Form main)
+        {
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
+            closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main).ToList()) f.Close(); };
+            closer.Start();
+            return closer;
+        }
+
+        static void Call(WebMain main, string method)
+        {
+            typeof(WebMain).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
+        }
+
+        [Fact]
+        public void ASavedTakeProfitKeepsItsThresholdsWhenTheClientLoadsItAgain()
+        {
+            WebMain saving = new WebMain();
+            saving.m_dataCenter = new DataCenter(saving);
+            PreOrderModel saved = Stop("9", 0);
+            saved.PreType = PreOrderEnum.止盈.ToString();
+            saved.Profit = 30;
+            saved.Loss2 = 10;
+            saving.m_dataCenter.m_ListPreOrder.Add(saved);
+            Call(saving, "SavePreOrderList");
+
+            // loaded as ShowLogin loads it at the next start
+            WebMain loading = new WebMain();
+            loading.m_dataCenter = new DataCenter(loading);
+            using (CloseMessageBoxes(loading))
+            {
+                Call(loading, "InitPreOrderList");
+            }
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "preorder.cfg"));
+            PreOrderModel loaded = Assert.Single(loading.m_dataCenter.m_ListPreOrder);
+            Assert.Equal(30, loaded.Profit);
+            Assert.Equal(10, loaded.Loss2);
+        }
+
         [Fact]
         public void AStopLossClosesAHeldPositionWhenAQuoteCrossesTheStop()
         {
@@ -61,11 +103,8 @@ namespace C2FutureClient.Tests
             dc.m_ListPreOrder.Add(atEntry);
             dc.m_ListPreOrder.Add(below);
 
-            // Mono's WebBrowser has no Document: the client's InvokeScript throws and it shows a MessageBox, closed here
-            using (System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 })
+            using (CloseMessageBoxes(main))
             {
-                closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main).ToList()) f.Close(); };
-                closer.Start();
                 OrderInfo close = OrderTests.WaitFor(Orders, x => x.KP == ORDER_KP.Close);
                 Assert.Equal(ORDER_DC.Sell, close.DC);
                 Assert.True(close.LimitPrice <= held.avgPrice);
