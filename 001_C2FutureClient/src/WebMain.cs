@@ -1668,7 +1668,7 @@ namespace C2FutureClient
                     this.panel2.Top = AfterSize.Height - this.panel2.Height;
 
                     this.panel1.Width = AfterSize.Width;
-                    this.panel1.Height = AfterSize.Height - this.panel1.Height;
+                    this.panel1.Height = AfterSize.Height - this.panel2.Height;
                 }
                 else
                 {
