@@ -75,7 +75,7 @@ namespace C2FutureClient
 
                 //读取合约配置
                 string strInitId = CommonMethod.toString(INIHelper.Read(m_UserId, "inst"));
-                string[] strInstArr = strInitId.Split(new char[] { ',' });
+                string[] strInstArr = strInitId.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = 0; i < strInstArr.Length; i++)
                 {
                     strListSel.Append(string.Format(strFmt2, strInstArr[i]));
@@ -84,13 +84,14 @@ namespace C2FutureClient
                 try
                 {
                     object[] val = new object[] { strListAll.ToString(), strListSel.ToString() };
-                    // Depends on the page defining the script function InitInstDialog. Any script
-                    // error is swallowed, and the dialog stays open without data.
+                    // Depends on the page defining the script function InitInstDialog. An exception
+                    // here is shown, and the dialog stays open without data.
                     this.broswer_inst.Document.InvokeScript("InitInstDialog", val);
                     bDocCompleted = true;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show("初始化合约错误:" + ex.Message);
                 }
             }
         }
