@@ -4,7 +4,7 @@
  * It reads instruments.csv, accounts.csv and feed.csv from the folder it is loaded from, replays
  * the feed as quotes stamped with the local time they are sent at, and fills, cancels and books
  * orders, positions and funds against it.
- * The structs mirror 002_Ctp/src/structs.cs field for field.
+ * The structs mirror Ctp/src/structs.cs field for field.
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
