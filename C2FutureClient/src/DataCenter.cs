@@ -260,11 +260,11 @@ namespace C2FutureClient
 
         //资金查询回报
         static ICtp.AmountCallback AmountFun = new ICtp.AmountCallback(AmountCallbackFun);
-        static void AmountCallbackFun(StringBuilder UserId, ref AmountInfo tradingInfo)
+        static void AmountCallbackFun(StringBuilder UserId, ref AmountInfo amountInfo)
         {
             if (main != null)
             {
-                main.BeginInvokeAmount(UserId.ToString(), tradingInfo);
+                main.BeginInvokeAmount(UserId.ToString(), amountInfo);
             }
         }
     }

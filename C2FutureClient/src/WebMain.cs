@@ -436,8 +436,8 @@ namespace C2FutureClient
             try
             {
                 HtmlDocument doc = BOrder.Document;
-                HtmlElement hInst = doc.GetElementById("account_id");
-                string AccountId = hInst.InnerText.Trim();
+                HtmlElement hUserId = doc.GetElementById("account_id");
+                string AccountId = hUserId.InnerText.Trim();
                 AccountModel ac = m_dataCenter.m_ListAccount.FirstOrDefault(x => x.user_id == AccountId);
                 if (AccountId == string.Empty || ac == null || ac.login_status != 1)
                 {
@@ -689,8 +689,8 @@ namespace C2FutureClient
             try
             {
                 HtmlDocument doc = BOrder.Document;
-                HtmlElement hInst = doc.GetElementById("account_id");
-                return hInst.InnerText.Trim();
+                HtmlElement hUserId = doc.GetElementById("account_id");
+                return hUserId.InnerText.Trim();
             }
             catch
             {
@@ -1331,12 +1331,12 @@ namespace C2FutureClient
         public void HtmlDelPre_Click(object sender, EventArgs e)
         {
             HtmlDocument doc = BOrder.Document;
-            HtmlElement bt_delaccount = doc.GetElementById("bt_delpre");
-            if (bt_delaccount == null)
+            HtmlElement bt_delpre = doc.GetElementById("bt_delpre");
+            if (bt_delpre == null)
             {
                 return;
             }
-            string pre_index = bt_delaccount.GetAttribute("rel");
+            string pre_index = bt_delpre.GetAttribute("rel");
             if (string.IsNullOrEmpty(pre_index))
             {
                 return;
@@ -1387,12 +1387,12 @@ namespace C2FutureClient
                 return;
             }
 
-            using (System.IO.StreamReader sw = new System.IO.StreamReader(fName))
+            using (System.IO.StreamReader sr = new System.IO.StreamReader(fName))
             {
-                while (sw.Peek() >= 0)
+                while (sr.Peek() >= 0)
                 {
                     //初始化内存数据
-                    str = sw.ReadLine();
+                    str = sr.ReadLine();
                     PreOrderModel preMode = JsonClass.JsonToObj<PreOrderModel>(str, null);
                     if (preMode == null)
                     {
