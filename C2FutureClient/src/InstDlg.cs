@@ -65,12 +65,11 @@ namespace C2FutureClient
             string strFmt2 = "<tr><td>{0}</td><td><span rel=\"{0}\" class=\"del_s\">r</span></td></tr>";
             StringBuilder strListAll = new StringBuilder();
             StringBuilder strListSel = new StringBuilder();
-            List<InstInfo> listAllInst = m_lstInstInfo;
-            if (listAllInst != null)
+            if (m_lstInstInfo != null)
             {
-                for (int i = 0; i < listAllInst.Count; i++)
+                for (int i = 0; i < m_lstInstInfo.Count; i++)
                 {
-                    strListAll.Append(string.Format(strFmt1, listAllInst[i].InstId, listAllInst[i].InstName));
+                    strListAll.Append(string.Format(strFmt1, m_lstInstInfo[i].InstId, m_lstInstInfo[i].InstName));
                 }
 
                 //读取合约配置

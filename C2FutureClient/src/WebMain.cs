@@ -383,7 +383,7 @@ namespace C2FutureClient
                 try
                 {
 
-                    List<Ctp.InstInfo> lsInst = m_dataCenter.GetAllInsInfo(false);
+                    List<InstInfo> lsInst = m_dataCenter.GetAllInsInfo(false);
                     int count = lsposition.Count;
                     for (int i = 0; i < count; ++i)
                     {
@@ -1183,7 +1183,6 @@ namespace C2FutureClient
             string dc = string.Empty;
             string kp = string.Empty;
 
-            HtmlDocument doc = BOrder.Document;
             string curAccount = GetCurAccount();
             // Only the first position with open lots not already being closed is used. When one
             // exists, the order form is prefilled as the opposite-direction close for those lots.
@@ -1659,7 +1658,6 @@ namespace C2FutureClient
                         base.WndProc(ref m); return;
                     }
                     // Sizes are read after base.WndProc, so panel layout uses the new window size.
-                    Size BeforeSize = this.Size;
                     base.WndProc(ref m);
                     Size AfterSize = this.Size;
 
