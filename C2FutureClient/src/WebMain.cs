@@ -407,10 +407,10 @@ namespace C2FutureClient
 
                         // Floating P/L = (last - avg) * contract multiplier * lots, rounded to a
                         // whole number. Example: (3550 - 3500) * 10 * 2 = 1000. A short position
-                        // ('1') has its sign flipped.
+                        // (ORDER_DC.Sell) has its sign flipped.
                         double profit = (pData.LastPrice - po.avgPrice) * info.Multi * vol;
                         profit = Math.Round(profit, 0);
-                        if (po.DC == '1')
+                        if (po.DC == ORDER_DC.Sell)
                         {
                             profit = -profit;
                         }
@@ -530,9 +530,9 @@ namespace C2FutureClient
                 string dc = CtpMethod.MapDC(orderMode.DC);
                 string kp = CtpMethod.MapKP(orderMode.KP);
                 string time = orderMode.InsertTime <= 0 ? "--" : CommonMethod.HmsToStr(orderMode.InsertTime);
-                // Only status 's' gets a cancel link, and the link's rel attribute carries the row
-                // Index.
-                string cancel = 's' != orderMode.Status ? "--" :
+                // Only a Submitted order gets a cancel link, and the link's rel attribute carries the
+                // row Index.
+                string cancel = OrderStautsType.Submitted != orderMode.Status ? "--" :
                    "<span class=\"link cancel_order\" rel=\"" + orderMode.Index.ToString() + "\">撤单<span>";
                 string status = CtpMethod.MapOrderStatus(orderMode.Status);
                 string trH = @"<td class=""user_id"">{11}</td><td class=""Index"">{0}</td><td class=""TL order_info"">{1},{2},{3},{4},{5}手</td>
@@ -601,7 +601,7 @@ namespace C2FutureClient
                 }
                 else
                 {
-                    string tr = string.Format(template_tr, ti.InstId, ti.DC == '0' ? "买" : "卖",
+                    string tr = string.Format(template_tr, ti.InstId, ti.DC == ORDER_DC.Buy ? "买" : "卖",
                         ti.volumeYd, ti.volumeTd, ti.volumeOpening, ti.volumeClosing, ti.avgPrice.ToString("f1"), ti.profitPosition, UserId);
 
                     object[] arg = { UserId, ti.InstId, ti.DC, tr };
@@ -652,7 +652,7 @@ namespace C2FutureClient
                     // result stays 0 until a quote for the instrument has been seen.
                     double profit = (miModel.LastPrice - po.avgPrice) * info.Multi * (po.volumeTd + po.volumeYd);
                     profit = Math.Round(profit, 0);
-                    if (po.DC == '1')
+                    if (po.DC == ORDER_DC.Sell)
                     {
                         profit = -profit;
                     }
@@ -1189,7 +1189,7 @@ namespace C2FutureClient
             ShowPositionModel position = m_dataCenter.m_PoShowList.Where(x => x.UserId == curAccount && x.InstId == inst && x.volumeTd + x.volumeYd - x.volumeClosing > 0).FirstOrDefault();
             if (position != null)
             {
-                dc = position.DC == '0' ? "卖" : "买";
+                dc = position.DC == ORDER_DC.Buy ? "卖" : "买";
                 kp = "平";
                 vol = position.volumeTd + position.volumeYd - position.volumeClosing;
             }
@@ -1480,7 +1480,7 @@ namespace C2FutureClient
                 {
                     // Close with Vol 0 means close the whole opposite-side position. The volume is
                     // read at trigger time, not when the order is saved.
-                    if (preModel.KP != '0' && preModel.Vol == 0)
+                    if (preModel.KP != ORDER_KP.Open && preModel.Vol == 0)
                     {
                         ShowPositionModel po1 =
                             ls.FirstOrDefault(x => x.UserId == preModel.UserId && x.InstId == preModel.InstId && x.DC != preModel.DC);
@@ -1507,14 +1507,14 @@ namespace C2FutureClient
                     ShowPositionModel po =
                            ls.FirstOrDefault(x => x.UserId == preModel.UserId && x.InstId == preModel.InstId && x.DC != preModel.DC);
                     if (po == null || po.volumeTd + po.volumeYd <= 0 ||
-                        preModel.KP == '0')
+                        preModel.KP == ORDER_KP.Open)
                     {
                         return 0;
                     }
 
                     //如果价格破止损
-                    if ((po.DC == '0' && pData.LastPrice <= po.avgPrice - preModel.Loss) ||
-                        (po.DC == '1' && pData.LastPrice >= po.avgPrice + preModel.Loss))
+                    if ((po.DC == ORDER_DC.Buy && pData.LastPrice <= po.avgPrice - preModel.Loss) ||
+                        (po.DC == ORDER_DC.Sell && pData.LastPrice >= po.avgPrice + preModel.Loss))
                     {
                         // Vol 0 means close the full current position, today's plus yesterday's.
                         int vol = preModel.Vol == 0 ? (po.volumeTd + po.volumeYd) : preModel.Vol;
@@ -1533,14 +1533,14 @@ namespace C2FutureClient
                     ShowPositionModel po =
                            ls.FirstOrDefault(x => x.UserId == preModel.UserId && x.InstId == preModel.InstId && x.DC != preModel.DC);
                     if (po == null || po.volumeTd + po.volumeYd <= 0 ||
-                        preModel.KP == '0')
+                        preModel.KP == ORDER_KP.Open)
                     {
                         return 0;
                     }
 
                     //如果价格处于盈利
-                    if ((po.DC == '0' && pData.LastPrice >= po.avgPrice) ||
-                        (po.DC == '1' && pData.LastPrice <= po.avgPrice))
+                    if ((po.DC == ORDER_DC.Buy && pData.LastPrice >= po.avgPrice) ||
+                        (po.DC == ORDER_DC.Sell && pData.LastPrice <= po.avgPrice))
                     {
                         double profit = Math.Abs(pData.LastPrice - po.avgPrice);
                         // MaxProfit is the peak favourable move seen so far. It is never reset
